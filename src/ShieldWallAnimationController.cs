@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+
+public class shieldWallAnimationController : MonoBehaviour
+{
+    public GameObject[] shield;
+    private int currentShield;
+
+    [SerializeField] private float animationDelay = 0.5f;
+
+    void Start ()
+    {
+        // Integer Random.Range excludes the upper bound, so the index is 0 to Length-1; an empty
+        // array throws here.
+        currentShield = Random.Range(0, shield.Length);
+        shield[currentShield].SetActive(true);
+        StartCoroutine(GetNextShield());
+    }
+
+    IEnumerator GetNextShield()
+    {
+        yield return new WaitForSeconds(animationDelay);
+        shield[currentShield].GetComponentInChildren<Animator>().SetTrigger("Hide");
+
+        // The same shield can be picked again. Each run starts a new one, so the cycle repeats
+        // with no end.
+        currentShield = Random.Range(0, shield.Length);
+        shield[currentShield].SetActive(true);
+        StartCoroutine(GetNextShield());
+    }
+}
