@@ -27,11 +27,10 @@ namespace Gameplay
 		{
 			if (useWeatherSystem)
 			{
-				// A random value drawn from [weatherProbability, 1] passes 0.5 whenever
-				// weatherProbability is 0.5 or more, so the chance of weather is not equal to
-				// weatherProbability.
-				float val = Random.Range(weatherProbability, 1.0f);
-				if (val >= 0.5f)
+				// A random value drawn from [0, 1] falls below weatherProbability with exactly that
+				// chance.
+				float val = Random.Range(0.0f, 1.0f);
+				if (val < weatherProbability)
 				{
 					weatherPrefab.SetActive(true);
 				}

@@ -106,11 +106,11 @@ namespace Gameplay.Enemies {
         }
 
         public int GetPointsForHitIn(Vector3 hitPoint) {
-            Vector3 wordlHitPoint = Camera.main.transform.TransformPoint(hitPoint);
+            Vector3 wordlHitPoint = Camera.main.transform.InverseTransformPoint(hitPoint);
             // Only x and y are kept, so the score depends on the offset across the view and
             // ignores depth.
             wordlHitPoint = new Vector3(wordlHitPoint.x, wordlHitPoint.y);
-            Vector3 worldCentralPoint = Camera.main.transform.TransformPoint(bestTargetTransform.position);
+            Vector3 worldCentralPoint = Camera.main.transform.InverseTransformPoint(bestTargetTransform.position);
             worldCentralPoint = new Vector3(worldCentralPoint.x, worldCentralPoint.y);
 
             float distance = Vector3.Distance(worldCentralPoint, wordlHitPoint);

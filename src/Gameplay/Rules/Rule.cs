@@ -349,3 +349,65 @@ namespace Gameplay.Rules
 		}
 	}
 }
+
+namespace Gameplay.Rules
+{
+	[Serializable]
+	public abstract class Rule
+	{
+		public abstract void Initialize(Stats stats);
+
+		public abstract bool CheckRule(Stats stats);
+
+		public abstract void ApplyStatsToConnector(Stats stats, GameplayStateConnector connector);
+
+		public abstract bool AllowsScoring();
+
+		public abstract bool ShowsPoints();
+
+		public abstract string GetTutorialDescription();
+
+		public abstract string GetLoseDescription();
+	}
+
+	[Serializable]
+	public class OutOfTimeRule : Rule
+	{
+		public float time = 60f;
+
+		public override void Initialize(Stats stats)
+		{
+			stats.maxTime = stats.remainingTime = time;
+		}
+
+		public override bool CheckRule(Stats stats)
+		{
+			return (stats.remainingTime <= 0);
+		}
+
+		public override void ApplyStatsToConnector(Stats stats, GameplayStateConnector connector)
+		{
+			connector.ShowTime(stats.remainingTime);
+		}
+
+		public override bool AllowsScoring()
+		{
+			return false;
+		}
+
+		public override bool ShowsPoints()
+		{
+			return false;
+		}
+
+		public override string GetTutorialDescription()
+		{
+			return ("You have " + time + " seconds");
+		}
+
+		public override string GetLoseDescription()
+		{
+			return "OUT OF TIME";
+		}
+	}
+}

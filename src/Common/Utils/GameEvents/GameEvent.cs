@@ -1,0 +1,6 @@
+namespace Common.Utils.GameEvents
+{
+    public class GameEvent
+    {
+    }
+}
