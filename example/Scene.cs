@@ -62,17 +62,17 @@ namespace Example
         }
 
         /// <summary>
-        /// Starts level 1 as the gameplay state does: rules, movements, spawns, then the player.
+        /// Starts a level: the player at the level's spot first, then rules, movements and spawns laid out from it.
         /// </summary>
         public void StartLevel(int levelNo)
         {
+            player.ActivateWith(scenery.GetPlayerPositionTransformForLevelNo(levelNo), 0f);
             Manager.Get<AchievementsManager>().NotifyNewSession();
             Manager.Get<RulesManager>().InitializeWithRules(
                 new List<Rule> { winRule.GetRule() },
                 new List<Rule> { loseRule.GetRule() });
             Manager.Get<MovementsManager>().InitializeWith(player.transform);
             Manager.Get<EnemiesSpawnersManager>().AddSpawnConfiguration(spawnConfiguration);
-            player.ActivateWith(scenery.GetPlayerPositionTransformForLevelNo(levelNo), 0f);
         }
 
         GameObject Root(string name)
@@ -112,7 +112,7 @@ namespace Example
             foreach (string view in new[] { "1", "2", "3" })
             {
                 GameObject viewGO = Child(level, view);
-                viewGO.AddComponent<Button>();
+                if (view != "3") viewGO.AddComponent<Button>();
                 Child(viewGO, "Number").AddComponent<Text>();
                 Child(viewGO, "Background").AddComponent<Image>();
             }

@@ -61,10 +61,11 @@ namespace Game.Tests
         public void LevelStart_Target_DiesOnSecondHitAndGoes()
         {
             scene.enemyPrefab.maxHp = 2;
-            scene.StartLevel(1);
+            scene.StartLevel(2);
             Host.Step();
             var target = Assert.Single(Live);
-            Assert.Equal(Z(20f), target.transform.position);
+            // Laid out from level 2's spot (x = 10), on the ground.
+            Near(10f, 20f, target.transform.position);
             Assert.Equal(1, S.remainingTargets);
             target.GotHit(target.transform.position, Vector3.forward);
             Assert.False(target.isDead || Trigger(target, "Die"));

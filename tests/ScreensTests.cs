@@ -90,6 +90,8 @@ namespace Game.Tests
             Assert.True(Manager.Get<MusicManager>().IsPlaying());
             Assert.Equal(new[] { "chooselevel" }, Manager.Get<HeyzapManagerV2>().requestedTags);
             Assert.Equal(1, Manager.Get<CrosspromoManager>().iconRequests);
+            // Clicking a blocked tile (level 4) leaves the screen as it is.
+            foreach (Button button in View(grid.GetChild(3)).GetComponentsInChildren<Button>()) button.onClick.Invoke();
             Assert.Equal("ChooseLevelState", Running(scene));
         }
 
@@ -103,6 +105,7 @@ namespace Game.Tests
             scene.managers.AddComponent<LoadScenerySpy>().enabled = false;
             scene.managers.AddComponent<StartLevelSpy>().enabled = false;
             started = null;
+            PlayerPrefs.SetInt("lastCompletedLevel", 7);
             Manager.Get<SocialPlatformManager>().social.isLoggedIn = loggedIn;
             Open(false);
             View(Grid(scene).GetChild(levelNo - 1)).GetComponent<Button>().onClick.Invoke();
