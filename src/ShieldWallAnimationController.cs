@@ -22,9 +22,9 @@ public class shieldWallAnimationController : MonoBehaviour
         yield return new WaitForSeconds(animationDelay);
         shield[currentShield].GetComponentInChildren<Animator>().SetTrigger("Hide");
 
-        // The same shield can be picked again. Each run starts a new one, so the cycle repeats
-        // with no end.
-        currentShield = Random.Range(0, shield.Length);
+        // Another shield than the one hiding is picked. Each run starts a new one, so the cycle
+        // repeats with no end.
+        currentShield = (currentShield + Random.Range(1, shield.Length)) % shield.Length;
         shield[currentShield].SetActive(true);
         StartCoroutine(GetNextShield());
     }

@@ -45,7 +45,10 @@ namespace Game.Tests
 
         AnimatedEnemy Spawn(EnemyMovement m, int layer = 0)
         {
-            var e = Object.Instantiate(scene.enemyPrefab);
+            // under a parent off the origin: movements place enemies in world space
+            var parent = new GameObject().transform;
+            parent.position = new Vector3(3f, 0f, -5f);
+            var e = Object.Instantiate(scene.enemyPrefab, parent);
             e.gameObject.layer = layer;
             e.AssignAndInitializeMovement(m);
             return e;
@@ -78,19 +81,21 @@ namespace Game.Tests
             Assert.Equal(0, S.remainingTargets);
         }
 
-        // kind: 0 plain, 1 windmill, 2 wheel; 2 on start, a curve adds 4/s
+        // kind: 0 plain, 1 windmill, 2 wheel, 3 two plain types listed; 2 on start, a curve adds 4/s
         [Theory]
         [InlineData(0, false, 3)]
         [InlineData(1, false, 9)]
         [InlineData(2, false, 13)]
+        [InlineData(3, false, 3)]
         [InlineData(0, true, 9999)]
         public void AddSpawnConfiguration_SpawnsCountsAndTurns(int kind, bool curve, int targets)
         {
             var enemy = Prefab();
             enemy.isWindmill = kind == 1;
             enemy.isWheelOfFortune = kind == 2;
-            enemy.enemyTransform = enemy.transform.FindChild("Model");
-            scene.enemyConfiguration.enemies = new Enemy[] { enemy };
+            var enemies = kind == 3 ? new Enemy[] { enemy, Prefab() } : new Enemy[] { enemy };
+            foreach (var listed in enemies) listed.enemyTransform = listed.transform.FindChild("Model");
+            scene.enemyConfiguration.enemies = enemies;
             var spawn = scene.spawnConfiguration;
             spawn.spawnOnStart = 2;
             S.remainingTargets = 1;
@@ -100,7 +105,7 @@ namespace Game.Tests
             Assert.Equal(targets, S.remainingTargets);
             Host.Run(1f);
             Assert.Equal(curve ? 5 : 2, Live.Length);
-            Assert.Equal(kind == 0 ? 0f : 50 * 3.5f, Live[0].enemyTransform.localEulerAngles.z, 1);
+            Assert.Equal(kind % 3 == 0 ? 0f : 50 * 3.5f, Live[0].enemyTransform.localEulerAngles.z, 1);
         }
 
         // an arm hides its first child, else the enemy falls

@@ -38,24 +38,24 @@ namespace Gameplay.Enemies {
                 startTime = Time.time
             };
             spawningInfos.Add(info);
+            var spawned = new List<Enemy>();
             for( uint i = 0; i < configuration.spawnOnStart ; ++i )
-                Spawn(info);
+                spawned.Add(Spawn(info));
 
             if (configuration.hasSpawningCurve) {
                 // A curve spawns without end, so the remaining target count is set to a large
                 // fixed value and not added up.
                 rulesManager.stats.remainingTargets = 9999;
             } else {
-                // Each listed enemy adds spawnOnStart times its worth: 4 for a windmill, 6 for a
-                // wheel of fortune, 1 otherwise. With two plain enemies and spawnOnStart 3, that
-                // adds 6.
-                foreach (var enemy in configuration.enemyConfiguration.enemies) {
+                // Each spawned enemy adds its worth: 4 for a windmill, 6 for a wheel of fortune,
+                // 1 otherwise.
+                foreach (var enemy in spawned) {
                     if (enemy.isWindmill) {
-                        rulesManager.stats.remainingTargets += 4 * (int)configuration.spawnOnStart;
+                        rulesManager.stats.remainingTargets += 4;
                     } else if (enemy.isWheelOfFortune) {
-                        rulesManager.stats.remainingTargets += 6 * (int)configuration.spawnOnStart;
+                        rulesManager.stats.remainingTargets += 6;
                     } else {
-                        rulesManager.stats.remainingTargets += (int)configuration.spawnOnStart;
+                        rulesManager.stats.remainingTargets += 1;
                     }
 
                 }
@@ -66,8 +66,10 @@ namespace Gameplay.Enemies {
         }
 
         void FixedUpdate() {
-            // Configurations without a curve are timed here too, by the curve's default values.
+            // Configurations without a curve spawn only their start batch.
             foreach( var info in spawningInfos ) {
+                if( !info.configuration.hasSpawningCurve )
+                    continue;
                 float spawnsPerSecond = info.configuration.spawningCurve.Evaluate(Time.time - info.startTime);
                 // A rate of zero or less is clamped to Epsilon, so the gap becomes very large and
                 // nothing spawns until the curve rises.
@@ -83,13 +85,14 @@ namespace Gameplay.Enemies {
             }
         }
 
-        void Spawn(SpawningInfo info) {
+        Enemy Spawn(SpawningInfo info) {
             var randomEnemy = info.configuration.enemyConfiguration.GetRandomEnemy();
             var randomMovement = info.configuration.enemyConfiguration.GetRandomMovement();
 
             // Enemies spawn at the origin; the assigned movement sets their real position.
             var instEnemy = randomEnemy.gameObject.Spawn(Vector3.zero, Quaternion.identity).GetComponent<Enemy>();
             instEnemy.AssignAndInitializeMovement(randomMovement);
+            return randomEnemy;
         }
 
     }

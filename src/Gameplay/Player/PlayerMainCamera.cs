@@ -16,6 +16,7 @@ namespace Gameplay.Player
 
         bool fovZooming;
         float targetFov;
+        float startFov;
         float zoomStartTime;
         float zoomDuration;
         EaseType easeType;
@@ -59,6 +60,7 @@ namespace Gameplay.Player
             zoomDuration = GlobalConfig.get.cameraFovZoomInDuration;
             easeType = GlobalConfig.get.cameraFovZoomInEaseType;
             fovZooming = true;
+            startFov = mainCamera.fieldOfView;
             targetFov = GlobalConfig.get.cameraFovZoom;
         }
         void FovStartZoomOut()
@@ -67,6 +69,7 @@ namespace Gameplay.Player
             zoomDuration = GlobalConfig.get.cameraFovZoomOutDuration;
             easeType = GlobalConfig.get.cameraFovZoomOutEaseType;
             fovZooming = false;
+            startFov = mainCamera.fieldOfView;
             targetFov = GlobalConfig.get.cameraFovMain;
         }
         void FovUpdateZoom()
@@ -75,14 +78,14 @@ namespace Gameplay.Player
             float t = Mathf.Clamp((Time.time - zoomStartTime) / zoomDuration, 0f, 1f);
             if (fovZooming)
             {
-                // The ease always runs from zoom FOV to main FOV; when zooming in, t is reversed
-                // so it runs backward toward the zoom value.
+                // The ease runs toward the main FOV; when zooming in, t is reversed so it runs
+                // backward from the FOV the zoom started at toward the zoom value.
                 t = 1f - t;
             }
             mainCamera.fieldOfView = Easing.Ease(
                 easeType,
-                GlobalConfig.get.cameraFovZoom,
-                GlobalConfig.get.cameraFovMain,
+                fovZooming ? GlobalConfig.get.cameraFovZoom : startFov,
+                fovZooming ? startFov : GlobalConfig.get.cameraFovMain,
                 t);
         }
 

@@ -25,9 +25,7 @@ namespace Gameplay.Enemies.Movements {
         }
 
         public override void InitMovement(Enemy enemy) {
-            // The point is turned to world space but assigned to localPosition. Under a parent,
-            // the result is offset by that parent's transform.
-            enemy.transform.localPosition = GetNextStartPos();
+            enemy.transform.position = GetNextStartPos();
         }
 
         Vector3 GetNextStartPos() {
