@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public class shieldWallAnimationController : MonoBehaviour
+public class ShieldWallAnimationController : MonoBehaviour
 {
     public GameObject[] shield;
     private int currentShield;

@@ -254,7 +254,7 @@ namespace Game.Tests
             shield.SetActive(false);
             var animator = new GameObject().AddComponent<Animator>();
             animator.transform.SetParent(shield.transform);
-            new GameObject().AddComponent<shieldWallAnimationController>().shield = new[] { shield };
+            new GameObject().AddComponent<ShieldWallAnimationController>().shield = new[] { shield };
             Host.Run(0.25f);
             for (int i = 0; i < 3; i++)
             {

@@ -84,7 +84,7 @@ public class AchievementsManager : Manager
             // Integer division: 10 levels give thresholds 3, 5 and 10. The chain stops at the
             // first match, so with 2 levels the half mark is 1 and only the first-level
             // achievement fires.
-            int numLevelsQuater = levelsManager.levels.Count / 3;
+            int numLevelsThird = levelsManager.levels.Count / 3;
             int numLevelsHalf = levelsManager.levels.Count / 2;
             int numLevelsAll = levelsManager.levels.Count;
 
@@ -92,7 +92,7 @@ public class AchievementsManager : Manager
             {
                 Achieve(AchievementsIdentifiers.AchievementType.FINISHED_FIRST_LEVEL);
             }
-            else if (levelNo == numLevelsQuater)
+            else if (levelNo == numLevelsThird)
             {
                 Achieve(AchievementsIdentifiers.AchievementType.FINISHED_THIRD_LEVELS);
             }

@@ -106,14 +106,14 @@ namespace Gameplay.Enemies {
         }
 
         public int GetPointsForHitIn(Vector3 hitPoint) {
-            Vector3 wordlHitPoint = Camera.main.transform.InverseTransformPoint(hitPoint);
+            Vector3 cameraHitPoint = Camera.main.transform.InverseTransformPoint(hitPoint);
             // Only x and y are kept, so the score depends on the offset across the view and
             // ignores depth.
-            wordlHitPoint = new Vector3(wordlHitPoint.x, wordlHitPoint.y);
-            Vector3 worldCentralPoint = Camera.main.transform.InverseTransformPoint(bestTargetTransform.position);
-            worldCentralPoint = new Vector3(worldCentralPoint.x, worldCentralPoint.y);
+            cameraHitPoint = new Vector3(cameraHitPoint.x, cameraHitPoint.y);
+            Vector3 cameraCentralPoint = Camera.main.transform.InverseTransformPoint(bestTargetTransform.position);
+            cameraCentralPoint = new Vector3(cameraCentralPoint.x, cameraCentralPoint.y);
 
-            float distance = Vector3.Distance(worldCentralPoint, wordlHitPoint);
+            float distance = Vector3.Distance(cameraCentralPoint, cameraHitPoint);
             float distToCenterScore = GlobalConfig.get.distanceToSCore.Evaluate(distance);
             Debug.LogError(distToCenterScore);
 
@@ -172,8 +172,8 @@ namespace Gameplay.Enemies {
         void UpdateShadow() {
             // Shadow scale goes from full at y = 0 down to zero at y equal to the divider. With a
             // divider of 10 and y = 5 it is half.
-            float distanceBelow = Mathf.Lerp(1, 0, transform.position.y / GlobalConfig.get.heightToShadowScaleDivider);
-            shadowTransform.localScale = baseShadowScale * distanceBelow;
+            float shadowScale = Mathf.Lerp(1, 0, transform.position.y / GlobalConfig.get.heightToShadowScaleDivider);
+            shadowTransform.localScale = baseShadowScale * shadowScale;
             shadowTransform.SetPositionY(0.2f);
         }
 

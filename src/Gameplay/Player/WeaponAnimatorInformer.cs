@@ -32,13 +32,13 @@ namespace Gameplay.Player
 		{
 			// The lookup runs on every enter and exit, even when the mode is NONE, so an animator
 			// with no PlayerWeaponAnimator above it throws on any state change.
-			var player = animator.gameObject.GetComponentInParent<PlayerWeaponAnimator>();
-			if (player == null)
+			var weaponAnimator = animator.gameObject.GetComponentInParent<PlayerWeaponAnimator>();
+			if (weaponAnimator == null)
 				throw new Exception("Couldn't find PlayerWeaponAnimator!");
 			
 			if (mode == InformMode.SHOOT_DONE)
 			{
-				player.InformShootDone();
+				weaponAnimator.InformShootDone();
 			}
 		}
 	}

@@ -46,14 +46,14 @@ namespace Gameplay.States
 		
 		private void OnLevel(LevelConfig levelConfig)
 		{
-			var enabled = RankingsIdentifiers.RankingsEnabledForLevelNo(levelConfig.levelNo);
+			var rankingsEnabled = RankingsIdentifiers.RankingsEnabledForLevelNo(levelConfig.levelNo);
 
 			LoadSceneryStateStartParameter normalParams;
 			StartLevelStateStartParameter startLevelParams;
 			
 			// Levels with a leaderboard go through StartLevelState, which is pushed onto the
 			// stack; the others replace the current state with LoadSceneryState.
-			if (!enabled)
+			if (!rankingsEnabled)
 			{
 				normalParams = new LoadSceneryStateStartParameter();
 				

@@ -52,12 +52,12 @@ namespace Gameplay.States
 		/// Adds objects to the grid without removing the ones already there, so calling it again
 		/// shows duplicate levels.
 		/// </summary>
-		public void FillWithLevels(List<LevelConfig> levelConfig)
+		public void FillWithLevels(List<LevelConfig> levelConfigs)
 		{
 			// Emptied on every fill, so icons are cached only for the duration of one fill.
 			loadedLocationIcons.Clear();
 			var levelsManager = Common.Managers.Manager.Get<LevelsManager>();
-			foreach (LevelConfig config in levelConfig)
+			foreach (LevelConfig config in levelConfigs)
 			{
 				var go = GameObject.Instantiate(levelPrefab) as GameObject;
 				FillLevelObject(levelsManager, go, config);
