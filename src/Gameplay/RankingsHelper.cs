@@ -12,14 +12,12 @@ namespace Gameplay
 		/// </summary>
 		public static long TimeToScore(float time)
 		{
-			var score = Mathf.FloorToInt(time * TIME_DIVIDER);
-			return score;
+			return Mathf.FloorToInt(time * TIME_DIVIDER);
 		}
 		
 		public static float ScoreToTime(long score)
 		{
-			var time = ((float) score) / TIME_DIVIDER;
-			return time;
+			return score / TIME_DIVIDER;
 		}
 		
 		/// <summary>

@@ -8,8 +8,7 @@ namespace Gameplay
 		{
 			// Leaderboards need a logged-in player and a level number that is a multiple of 4;
 			// level 0 passes the modulo check too.
-			bool result = (Manager.Get<SocialPlatformManager>().social.isLoggedIn && (levelNo % 4 == 0));
-			return result;
+			return (Manager.Get<SocialPlatformManager>().social.isLoggedIn && (levelNo % 4 == 0));
 		}
 		
 		/// <summary>

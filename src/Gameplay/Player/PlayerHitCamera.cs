@@ -79,7 +79,7 @@ namespace Gameplay.Player
             // The points text faces away from the camera, along the camera-to-hit line, so it
             // reads toward the player.
             Quaternion rot = Quaternion.LookRotation(position - Camera.main.transform.position);
-            GameObject pointsObj = Instantiate(pointsPrefab, position, rot) as GameObject;
+            GameObject pointsObj = Instantiate(pointsPrefab, position, rot);
             pointsObj.GetComponentInChildren<Text>().text = points.ToString();
         }
 

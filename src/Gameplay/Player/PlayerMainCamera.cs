@@ -94,7 +94,7 @@ namespace Gameplay.Player
             // The turn grows with the zoom, so at the main FOV the camera keeps a local rotation
             // of zero.
             float fovDiff = GlobalConfig.get.cameraFovMain - mainCamera.fieldOfView;
-            float angle = (GlobalConfig.get.cameraFovMain - mainCamera.fieldOfView) / 2;
+            float angle = fovDiff / 2;
             // The yaw grows as the aspect narrows, for example 0.5 at an aspect of 2.0 and about
             // 0.72 at 16:9.
             float yRotationFactor = weapon.GetCurrentYRotationFactor() * (2.5f - mainCamera.aspect);

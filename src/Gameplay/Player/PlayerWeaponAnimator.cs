@@ -21,7 +21,6 @@ namespace Gameplay.Player
                 }
                 return foundAnimator; 
             }
-            set {} 
         }
 
         public void Reset()
@@ -56,7 +55,7 @@ namespace Gameplay.Player
         {
             AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(0);
             // The zoom starts during the draw ("aim") and holds at full draw ("aiming").
-            return stateInfo.IsName("aiming") || animator.GetCurrentAnimatorStateInfo(0).IsName("aim");
+            return stateInfo.IsName("aiming") || stateInfo.IsName("aim");
         }
 
         public void Shoot()

@@ -278,8 +278,7 @@ namespace Gameplay.Rules
 
 		public override bool CheckRule(Stats stats)
 		{
-			bool val = true;
-			return (stats.albinoHit == val);
+			return stats.albinoHit;
 		}
 
 		public override void ApplyStatsToConnector(Stats stats, GameplayStateConnector connector)
@@ -320,8 +319,7 @@ namespace Gameplay.Rules
 
 		public override bool CheckRule(Stats stats)
 		{
-			bool val = true;
-			return (stats.albinoHit == val);
+			return stats.albinoHit;
 		}
 
 		public override void ApplyStatsToConnector(Stats stats, GameplayStateConnector connector)

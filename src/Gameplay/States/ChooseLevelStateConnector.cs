@@ -59,7 +59,7 @@ namespace Gameplay.States
 			var levelsManager = Common.Managers.Manager.Get<LevelsManager>();
 			foreach (LevelConfig config in levelConfigs)
 			{
-				var go = GameObject.Instantiate(levelPrefab) as GameObject;
+				var go = GameObject.Instantiate(levelPrefab);
 				FillLevelObject(levelsManager, go, config);
 				go.transform.SetParent(levelsGrid.transform, false);
 			}

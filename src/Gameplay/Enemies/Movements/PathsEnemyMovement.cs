@@ -29,16 +29,14 @@ namespace Gameplay.Enemies.Movements {
                 var newPath = new Path();
                 newPath.points.Clear();
                 for( int i = 0; i < path.points.Count; ++i ) {
-                    var newVector = LocalToWorldGroundPos(path.points[i]);
-                    newPath.points.Add(newVector);
+                    newPath.points.Add(LocalToWorldGroundPos(path.points[i]));
                 }
                 worldPaths.Add(newPath);
             }
         }
 
         Vector3 LocalToWorldGroundPos(Vector3 localPoint) {
-            var worldPoint = transform.TransformPoint(localPoint);
-            return worldPoint;
+            return transform.TransformPoint(localPoint);
         }
 
         void PrepareEnumerator() {

@@ -45,8 +45,7 @@ namespace Gameplay.Enemies.Movements {
         }
 
         Vector3 LocalToWorldGroundPos(Vector3 localPoint) {
-            var worldPoint = transform.TransformPoint(localPoint);
-            return worldPoint;
+            return transform.TransformPoint(localPoint);
         }
 
         public override void UpdateMovement(Enemy enemy) { }
