@@ -81,8 +81,8 @@ namespace Gameplay.Player
             // Arrows become children of this manager so Clear can remove them.
             instanceArrow.transform.SetParent(transform, true);
             instanceArrow.Go(input,
-                new Arrow.OnHit(OnHitEnemy),
-                new Arrow.OnHit(OnHitScenery));
+                OnHitEnemy,
+                OnHitScenery);
             spawnedArrows.Add(instanceArrow.gameObject);
         }
 
@@ -139,9 +139,9 @@ namespace Gameplay.Player
             CallCallback(input, hitInfo, -1, false);
         }
 
-        void CallCallback(ShootingManager.ShootInput input, Arrow.HitInfo hitInfo, int points, bool gotEnemy)
+        void CallCallback(ShootInput input, Arrow.HitInfo hitInfo, int points, bool gotEnemy)
         {
-            ShootingManager.ShootOutput output = new ShootingManager.ShootOutput
+            ShootOutput output = new ShootOutput
             {
                 gotEnemy = gotEnemy,
                 points = points,

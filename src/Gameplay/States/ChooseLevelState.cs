@@ -26,11 +26,11 @@ namespace Gameplay.States
 			// was built.
 			levelConfigs = new List<LevelConfig>(Manager.Get<LevelsManager>().levels);
 			connector.FillWithLevels(levelConfigs);
-			connector.onLevelClicked = new ChooseLevelStateConnector.OnLevelClicked(OnLevel);
-			connector.onReturnButtonClicked = new ChooseLevelStateConnector.OnReturnClicked(OnReturn);
+			connector.onLevelClicked = OnLevel;
+			connector.onReturnButtonClicked = OnReturn;
 
-			connector.onSoundOnOffButtonClicked = new ChooseLevelStateConnector.OnSoundOnOffButtonClicked(Manager.Get<MixersManager>().SwapMainMute);
-			connector.onAchievementsButtonClicked = new ChooseLevelStateConnector.OnAchievementsButtonClicked(Social.ShowAchievementsUI);
+			connector.onSoundOnOffButtonClicked = Manager.Get<MixersManager>().SwapMainMute;
+			connector.onAchievementsButtonClicked = Social.ShowAchievementsUI;
 			
 			onStartSoundConfig.Play(null);
 			
@@ -39,7 +39,7 @@ namespace Gameplay.States
 
 			// The callback does nothing, so the flow goes on without waiting for the ad to finish.
 			if (Manager.Get<ModelManager>().HasToShowAdForState(this))
-				Manager.Get<HeyzapManagerV2>().ShowInterstitialAd(AdsContext.StateToStringId(this), new HeyzapManagerV2.InterstitialAdCallback(delegate(HeyzapManagerV2.InterstitialAdCallbackType result) { }));
+				Manager.Get<HeyzapManagerV2>().ShowInterstitialAd(AdsContext.StateToStringId(this), delegate(HeyzapManagerV2.InterstitialAdCallbackType result) { });
 
 			Manager.Get<CrosspromoManager>().TryToShowIconAt(Manager.Get<CanvasManager>().canvas, this, new Vector2(1.0f, 0.5f));
 		}
