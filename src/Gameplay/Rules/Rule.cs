@@ -346,10 +346,7 @@ namespace Gameplay.Rules
 			return "YOU HIT THE ROPE";
 		}
 	}
-}
 
-namespace Gameplay.Rules
-{
 	[Serializable]
 	public abstract class Rule
 	{
