@@ -58,11 +58,8 @@ public class Object
 
     // Clones the whole hierarchy; without a parent the clone keeps the original's world placement,
     // with one it keeps the original's local placement under that parent.
-    public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
     public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, (position, rotation));
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, (position, rotation));
-    public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, null);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, null);
 
     // Active GameObjects, and components (enabled or not) on GameObjects active in the hierarchy.
